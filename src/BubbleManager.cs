@@ -10,6 +10,7 @@ public class BubbleManager : MonoBehaviour
     static int BubbleIndex = -1;
     public E_BubbleType Type;
     public List<GameObject> Bubbles = new List<GameObject>();
+    public float AttackInterval;
 
     void Start()
     {
@@ -17,6 +18,10 @@ public class BubbleManager : MonoBehaviour
         if (Type == E_BubbleType.E_EnvironmentBubble)
         {
             InvokeRepeating("InstantiateConstantObject", 2.0f, 2.0f);
+        }
+        if (AttackInterval > 0)
+        {
+            InvokeRepeating("AttackPlayer", AttackInterval, AttackInterval);
         }
     }
 
@@ -77,7 +82,7 @@ public class BubbleManager : MonoBehaviour
                 bubble.SetMove(true);
                 if ((UnityEngine.Object)bubble != null)
                 {
-                    bubble.InitInfo(colors[i], i, E_BubbleType.E_EnvironmentBubble, instantiatePos);
+                    bubble.InitInfo(colors[i], Bubbles.Count, E_BubbleType.E_EnvironmentBubble, instantiatePos);
                 }
                 bubble.transform.parent = this.transform;
                 Bubbles.Add(bubble.gameObject);
@@ -89,13 +94,13 @@ public class BubbleManager : MonoBehaviour
             for (int i = 0; i < Count; i++)
             {
                 BubbleIndex++;
-                Vector3 instantiatePos = transform.position + new Vector3(0, i * GameData.MyInstance.BubbleDistance, 0f);
+                Vector3 instantiatePos = transform.position + new Vector3(0, Bubbles.Count * GameData.MyInstance.BubbleDistance, 0f);
                 Bubble bubble = Instantiate(GameData.MyInstance.GetBubble(colors[i]), instantiatePos,
                     Quaternion.identity).GetComponent<Bubble>();
                 bubble.Index = BubbleIndex;
                 if ((UnityEngine.Object)bubble != null)
                 {
-                    bubble.InitInfo(colors[i], i, E_BubbleType.E_EnemyBubble, instantiatePos);
+                    bubble.InitInfo(colors[i], Bubbles.Count, E_BubbleType.E_EnemyBubble, instantiatePos);
                 }
                 bubble.transform.parent = this.transform;
                 Bubbles.Add(bubble.gameObject);

@@ -3,23 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum E_BubbleType
-{
-    E_PlayerBubble,
-    E_EnemyBubble,
-    E_EnvironmentBubble,
-}
-
-public enum E_Color
-{
-    e_Red,
-    e_Green,
-    e_Yellow,
-    e_Purple,
-    e_None,
-
-}
-
 
 
 public enum E_RopeState
