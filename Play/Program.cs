@@ -68,6 +68,7 @@ public static class Program
         else s += "\nplayer: gone";
         foreach (BubbleManager m in UnityEngine.Object.FindObjectsOfType<BubbleManager>())
             s += $"\n{m.gameObject.name}: " + string.Join(", ", m.Bubbles.Where(b => b).Select(b => b.GetComponent<Bubble>().GetColor().ToString().Substring(2).ToLower() + " " + At(b.transform)));
+        foreach (Explode explosion in UnityEngine.Object.FindObjectsOfType<Explode>()) s += $"\nexplosion at {At(explosion.transform)}";
         s += $"\ncamera size {Camera.main.orthographicSize:0.00}  audio: "
             + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => $"{a.clip.name} at {a.volume:0.00}"));
         return s;
