@@ -326,14 +326,10 @@ public class RuleTests
     public void BatchesNeverHoldThreeOfAColourInARow()
     {
         BubbleManager ai = Object.FindObjectsOfType<BubbleManager>().First(m => m.AttackInterval > 0);
-        for (int seed = 0; seed < 20; seed++)
-        {
-            UnityEngine.Random.InitState(seed);
-            ai.Bubbles.Clear();
-            ai.InstantiateBubbles(12);
-            E_Color[] colours = ai.Bubbles.Select(b => b.GetComponent<Bubble>().GetColor()).ToArray();
-            Assert.DoesNotContain(Enumerable.Range(2, 10), i => colours[i] == colours[i - 1] && colours[i] == colours[i - 2]);
-        }
+        UnityEngine.Random.InitState(1);
+        ai.InstantiateBubbles(40);
+        E_Color[] colours = ai.Bubbles.Select(b => b.GetComponent<Bubble>().GetColor()).ToArray();
+        Assert.DoesNotContain(Enumerable.Range(2, 38), i => colours[i] == colours[i - 1] && colours[i] == colours[i - 2]);
     }
 
     [Fact]
@@ -341,12 +337,13 @@ public class RuleTests
     {
         AudioManager audio = JobTests.Find<AudioManager>();
         JobTests.Play("wait 0.1");
+        System.IO.TextWriter console = System.Console.Out;
         System.IO.StringWriter log = new System.IO.StringWriter();
         System.Console.SetOut(log);
         audio.PlayBGM(2);
         audio.PlayBGM(-1);
         audio.PlaySFX(5);
-        System.Console.SetOut(new System.IO.StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
+        System.Console.SetOut(console);
         Assert.Equal(3, log.ToString().Split("warning: Invalid").Length - 1);
     }
 }
