@@ -30,20 +30,20 @@ public static class Program
         {
             case "start": Click(GameScene.StartButton); break;
             case "restart": Click(GameScene.RestartButton); break;
-            case "aim" when words.Length == 3:
-                Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(Number(words[1]), Number(words[2]), 0));
+            case "aim" when words.Length == 3 && Number(words[1], out float x) && Number(words[2], out float y):
+                Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
                 break;
             case "press" or "release" when words.Length == 2 && words[1] is "left" or "right":
                 Input.SetMouseButton(words[1] == "left" ? 0 : 1, words[0] == "press");
                 break;
-            case "wait" when words.Length == 2: seconds = Number(words[1]); break;
+            case "wait" when words.Length == 2 && Number(words[1], out seconds): break;
             default: return false;
         }
         for (int i = Math.Max(1, (int)MathF.Round(seconds / FrameTime)); i > 0; i--) Engine.Frame(FrameTime);
         return true;
     }
 
-    static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
+    static bool Number(string word, out float value) => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
     static void Click(Button button)
     {
