@@ -137,7 +137,7 @@ public class JobTests
         BubbleManager floating = Manager("EnvironmentBubbles");
         GameData data = Find<GameData>();
         Play("wait 0.1");
-        Assert.Equal(4, floating.Bubbles.Count + 1); // seed 1: one of the four begins beyond the view and goes
+        Assert.Equal(3, floating.Bubbles.Count); // seed 1: one of the four begins beyond the view and goes
         GameObject drifting = floating.Bubbles.Last();
         float x = drifting.transform.position.x;
         Play("wait 0.5");
