@@ -56,11 +56,12 @@ public static class Program
         GameObject gameOver = GameScene.RestartButton.transform.parent.gameObject;
         string panel = gameOver.activeSelf ? "game over" : ui.StartGamePanel.activeSelf ? "start" : "playing";
         string s = $"t={Time.time:0.00}s  panel: {panel}  score: {Shown(UIManager.Instance.scoreText)}  height: {Shown(UIManager.Instance.score2Text)}";
-        if (gameOver.activeSelf) s += $"  final: {gameOver.GetComponent<GameOverUI>().MyFinalScore.text} / {gameOver.GetComponent<GameOverUI>().MyFinalSea.text}";
+        GameOverUI final = gameOver.GetComponent<GameOverUI>();
+        if (gameOver.activeSelf) s += $"  final: {final.MyFinalScore.text} / {final.MyFinalSea.text}";
         PlayerController player = PlayerController.MyInstance;
         if (player)
         {
-            Transform rope = player.transform.GetChild(0).GetChild(0), line = player.transform.GetChild(0).GetChild(1);
+            Transform arm = player.transform.GetChild(0), rope = arm.GetChild(0), line = arm.GetChild(1);
             s += $"\nplayer: {At(player.transform)} facing {(player.transform.localScale.x < 0 ? "left" : "right")}"
                 + $"  rope: {player.GetState}, length {rope.localScale.x:0.00}, {(rope.gameObject.activeSelf ? "shown" : "hidden")}"
                 + $"  aim line: {(line.gameObject.activeSelf ? Name(line.GetComponent<SpriteRenderer>().color) : "hidden")}";
