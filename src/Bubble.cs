@@ -114,7 +114,7 @@ public class Bubble : MonoBehaviour
         for (int i = 0; i < Owner.Count; i++)
         {
             Bubble bubble = Owner[i].GetComponent<Bubble>();
-            if ((Object)bubble != null)
+            if (bubble != null)
             {
                 bubble.Index = i;
             }

@@ -80,7 +80,7 @@ public class BubbleManager : MonoBehaviour
                 Vector3 instantiatePos = transform.position + new Vector3(Random.Range(-10, 10), 0, 0);
                 Bubble bubble = Instantiate(GameData.MyInstance.GetBubble(colors[i]), instantiatePos, Quaternion.identity).GetComponent<Bubble>();
                 bubble.SetMove(true);
-                if ((UnityEngine.Object)bubble != null)
+                if (bubble != null)
                 {
                     bubble.InitInfo(colors[i], Bubbles.Count, E_BubbleType.E_EnvironmentBubble, instantiatePos);
                 }
@@ -98,7 +98,7 @@ public class BubbleManager : MonoBehaviour
                 Bubble bubble = Instantiate(GameData.MyInstance.GetBubble(colors[i]), instantiatePos,
                     Quaternion.identity).GetComponent<Bubble>();
                 bubble.Index = BubbleIndex;
-                if ((UnityEngine.Object)bubble != null)
+                if (bubble != null)
                 {
                     bubble.InitInfo(colors[i], Bubbles.Count, E_BubbleType.E_EnemyBubble, instantiatePos);
                 }
@@ -120,7 +120,7 @@ public class BubbleManager : MonoBehaviour
         Bubble bubble = Instantiate(GameData.MyInstance.GetBubble(EColor), instantiatePos,
             Quaternion.identity).GetComponent<Bubble>();
 
-        if ((UnityEngine.Object)bubble != null)
+        if (bubble != null)
         {
             bubble.InitInfo(EColor, transform.childCount, E_BubbleType.E_EnemyBubble, instantiatePos);
         }
