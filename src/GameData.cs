@@ -84,8 +84,6 @@ public class GameData : MonoBehaviour
     void Update()
     {
         Camera mainCamera = Camera.main;
-        float screenWidth = Screen.width;
-        float screenHeight = Screen.height;
 
         // 相机的范围
         float cameraHeight = 2f * mainCamera.orthographicSize;              // 计算相机纵轴的范围
@@ -122,10 +120,7 @@ public class GameData : MonoBehaviour
 
     public bool IsWaterOutOfHorizontal_Real(float X)
     {
-        float LeftBoundary = leftBoundary;
-        float RightBoundary = rightBoundary;
-
-        if (X < LeftBoundary || X > RightBoundary)
+        if (X < leftBoundary || X > rightBoundary)
             return true;
         return false;
     }

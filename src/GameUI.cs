@@ -38,7 +38,7 @@ public class GameUI : MonoBehaviour
         // 关闭开始界面
         StartGamePanel.SetActive(false);
     }
-    System.Collections.IEnumerator TransitionPanel()
+    IEnumerator TransitionPanel()
     {
         CanvasGroup canvasGroup = startPanel.GetComponent<CanvasGroup>();
         if (canvasGroup == null)

@@ -210,7 +210,6 @@ public class PlayerController : MonoBehaviour
             for (int i = RopePoint.childCount - 1; i > 1; i--)
             {
                 GameObject Obj1 = RopePoint.GetChild(0).gameObject;
-                E_Color color = Obj1.GetComponent<Bubble>().GetColor();
 
                 Obj1.GetComponent<Bubble>().DestroyBubble();
             }

@@ -84,7 +84,7 @@ public class ScoreManager : MonoBehaviour
 
     private void UpdateScore2()
     {
-        float Score = timer2 * Height / 2f * DiffNum * 1f;
+        float Score = timer2 * Height / 2f * DiffNum;
         score2 = Score < 10f ? 10f : Score;
 
         // 使用 UIManager 更新 UI
