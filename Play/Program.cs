@@ -63,7 +63,7 @@ public static class Program
         {
             Transform arm = player.transform.GetChild(0), rope = arm.GetChild(0), line = arm.GetChild(1);
             s += $"\nplayer: {At(player.transform)} facing {(player.transform.localScale.x < 0 ? "left" : "right")}"
-                + $"  rope: {player.GetState}, length {rope.localScale.x:0.00}, {(rope.gameObject.activeSelf ? "shown" : "hidden")}"
+                + $"  rope: {player.RopeState}, length {rope.localScale.x:0.00}, {(rope.gameObject.activeSelf ? "shown" : "hidden")}"
                 + $"  aim line: {(line.gameObject.activeSelf ? Name(line.GetComponent<SpriteRenderer>().color) : "hidden")}";
         }
         else s += "\nplayer: gone";

@@ -75,7 +75,7 @@ public class Bubble : MonoBehaviour
         if (EBubbleType == E_BubbleType.E_EnvironmentBubble && other.gameObject.CompareTag("RopePoint") && other.gameObject.GetComponent<RopePoint>().CheckState())
         {
             transform.parent = other.transform;
-            other.transform.root.GetChild(0).GetComponent<PlayerController>().GetState = E_RopeState.Shorten;
+            other.transform.root.GetChild(0).GetComponent<PlayerController>().RopeState = E_RopeState.Shorten;
             other.transform.GetComponent<Collider2D>().enabled = false;
             Debug.Log("勾到了泡泡，准备添加到PlayerBubble");  
         }

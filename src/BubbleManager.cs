@@ -173,12 +173,12 @@ public class BubbleManager : MonoBehaviour
                 int rd = UnityEngine.Random.Range(0, PlayerController.MyInstance.PlayerBubbles.Count);              
                 GameObject PlayerTarget = PlayerController.MyInstance.PlayerBubbles[rd];
                     
-                StartCoroutine(MoveEnemyBubbyToPlayer(AISource, PlayerTarget));
+                StartCoroutine(MoveEnemyBubbleToPlayer(AISource, PlayerTarget));
             }              
         }
     }
 
-    IEnumerator MoveEnemyBubbyToPlayer(GameObject Source, GameObject Target)
+    IEnumerator MoveEnemyBubbleToPlayer(GameObject Source, GameObject Target)
     {
         Vector3 SourcePoint = Source.transform.position;
         Vector3 TargetPoint = Target.transform.position;

@@ -22,7 +22,7 @@ public struct InsertRes
     public int Len;
     public int Left;
     public int Right;
-    public List<E_Color> InSertColors;
+    public List<E_Color> InsertColors;
 
     public InsertRes(bool success, int len, int left, int right, List<E_Color> colors)
     {
@@ -30,7 +30,7 @@ public struct InsertRes
         Len = len;
         Left = left;
         Right = right;
-        InSertColors = colors;
+        InsertColors = colors;
     }
 }
 

@@ -37,7 +37,7 @@ public class PlayerController : MonoBehaviour
     public float Speed = 2f;
 
     public bool IsDie = false;
-    public E_RopeState GetState { set { State = value; } get { return State; } }
+    public E_RopeState RopeState { set { State = value; } get { return State; } }
     private static PlayerController instance;
     public static PlayerController MyInstance
     {
@@ -333,7 +333,7 @@ public class PlayerController : MonoBehaviour
         {
             res.Success = false;
         }
-        res.InSertColors = Colors;
+        res.InsertColors = Colors;
         return res;
     }
 

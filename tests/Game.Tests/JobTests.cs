@@ -51,7 +51,7 @@ public class JobTests
     public void RightClickBeforeStartSendsNoRope()
     {
         Play("wait 0.1", "press right", "release right", "wait 0.5");
-        Assert.Equal(E_RopeState.Rock, Player.GetState);
+        Assert.Equal(E_RopeState.Rock, Player.RopeState);
         Assert.False(Rope.gameObject.activeSelf);
     }
 
@@ -87,15 +87,15 @@ public class JobTests
     public void RopeStretchesUntilItLeavesTheViewThenShrinksAndRests()
     {
         Play("start", "aim -8 -4", "press right", "release right");
-        Assert.Equal(E_RopeState.Stretch, Player.GetState);
+        Assert.Equal(E_RopeState.Stretch, Player.RopeState);
         Assert.True(Rope.gameObject.activeSelf);
         Play("wait 0.5");
-        Assert.Equal(E_RopeState.Stretch, Player.GetState);
+        Assert.Equal(E_RopeState.Stretch, Player.RopeState);
         Assert.True(Rope.localScale.x > 5);
         Play("wait 0.5");
-        Assert.Equal(E_RopeState.Shorten, Player.GetState);
+        Assert.Equal(E_RopeState.Shorten, Player.RopeState);
         Play("wait 2");
-        Assert.Equal(E_RopeState.Rock, Player.GetState);
+        Assert.Equal(E_RopeState.Rock, Player.RopeState);
         Assert.False(Rope.gameObject.activeSelf);
     }
 
@@ -107,7 +107,7 @@ public class JobTests
         Play("wait 0.5");
         GameObject hooked = Player.RopePoint.childCount == 1 ? Player.RopePoint.GetChild(0).gameObject : null;
         Assert.NotNull(hooked);
-        Assert.Equal(E_RopeState.Shorten, Player.GetState);
+        Assert.Equal(E_RopeState.Shorten, Player.RopeState);
         Play("wait 1");
         Assert.True(hooked == null);
         Assert.DoesNotContain(hooked, floating.Bubbles);
